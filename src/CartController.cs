@@ -1,0 +1,89 @@
+using System;
+using System.Web;
+using System.Web.Mvc;
+using TalleRex.Models;
+
+namespace TalleRex.Controllers
+{
+    public class CartController : Controller
+    {
+         
+        private SHEntities db = new SHEntities();
+        public ActionResult GioHang()
+        {
+            return View();
+        }
+        public ActionResult Success()
+        {
+            return View();
+        }
+        public ActionResult XuLyGioHang_1f9ba3b35db247cdbaddd10ddf0286ca()
+        {
+          
+                int itemCount = Convert.ToInt32(Request.Form["itemCount"]); 
+                if (itemCount > 0)
+                {
+                    ViewBag.cartid = Convert.ToInt32(Request.Form["cartid"]).ToString();
+                    ViewBag.tenkhachhang = Convert.ToString(Request.Form["ten_khach_hang"]).ToString();
+                    int cartid = Convert.ToInt32(Request.Form["cartid"]);
+                    string ten_khach_hang =Convert.ToString(Request.Form["ten_khach_hang"]);
+                    string dien_thoai = Convert.ToString(Request.Form["dien_thoai"]);
+                    string dia_chi = Convert.ToString(Request.Form["dia_chi"]);
+                    string email = Convert.ToString(Request.Form["email"]);
+                    string yeu_cau = Convert.ToString(Request.Form["yeu_cau"]);
+                    double subtotal = Convert.ToDouble(Request.Form["subtotal"]);
+                    string hinh_thuc_thanh_toan = Convert.ToString(Request.Form["hinh_thuc_thanh_toan"]);
+                    string hinh_thuc_van_chuyen = Convert.ToString(Request.Form["hinh_thuc_van_chuyen"]);
+                    string ngaygiodathang = Convert.ToString(System.DateTime.Now.Second)+":"+ Convert.ToString(System.DateTime.Now.Minute) +":"+ Convert.ToString(System.DateTime.Now.Hour) +" Ngày "+ Convert.ToString(System.DateTime.Now.Day) +"/"+ Convert.ToString(System.DateTime.Now.Month) +"/"+ Convert.ToString(System.DateTime.Now.Year);
+                
+                    khachhang themKachHang = new khachhang
+                    {
+                  
+                        id_donhang = cartid,
+                        ten_khach_hang = ten_khach_hang,
+                        dien_thoai = dien_thoai,
+                        dia_chi= dia_chi,
+                        email =email,
+                        yeu_cau =yeu_cau,
+                        tonggiatridonhang=subtotal,
+                        hinhthucthanhtoan = hinh_thuc_thanh_toan,
+                        hinhthucvanchuyen = hinh_thuc_van_chuyen,
+                        thoi_gian_dat_hang_giao_hang = ngaygiodathang,
+                        tinh_trang_don_hang = "Tình trạng : chưa thanh toán"
+                    };
+                    db.khachhang.Add(themKachHang);
+                    db.SaveChanges();
+                    for (int i=1;i<=itemCount;i++)
+                    {
+                        donhang themDonHang = new donhang
+                        {
+                           
+                            id_donhang = Convert.ToInt32(Request.Form["cartid"]),
+                            ten = Convert.ToString(Request.Form["item_name_"+i]),
+                            images = Convert.ToString(Request.Form["item_image_"+i]),
+                            soluong =Convert.ToInt32(Request.Form["item_quantity_"+i]),
+                            size = Convert.ToString(Request.Form["item_size_"+i]),
+                            gia = Convert.ToInt32(Request.Form["item_price_"+i]),
+                            tonggia =Convert.ToInt32(Request.Form["item_total_"+i])
+
+                        };
+                        db.donhang.Add(themDonHang);
+                        db.SaveChanges();
+
+                    }
+                    Response.Redirect("/success.html");
+                }
+                else
+                {
+                    Response.Redirect("./");
+                }
+                 
+            return View();
+
+         
+
+        }
+        
+
+    }
+}
