@@ -14,7 +14,7 @@ namespace TalleRex.Controllers
     public class AdminController : Controller
     {
         // GET: Admin
-        TelsaNor db = new TelsaNor();
+        SHEntities db = new SHEntities();
         #region hệ thống
 
         public ActionResult MasterPage()
@@ -114,6 +114,11 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c1 c1 = db.c1.Find(id_c1);
+            if (c1 == null)
+            {
+                return HttpNotFound();
+            }
 
 
             ViewBag.id_c1 = Convert.ToString(id_c1);
@@ -122,11 +127,6 @@ namespace TalleRex.Controllers
 
 
 
-            c1 c1 = db.c1.Find(id_c1);
-            if (c1 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c1);
         }
 
@@ -284,17 +284,17 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c4 c4 = db.c4.Find(id_c4);
+            if (c4 == null)
+            {
+                return HttpNotFound();
+            }
 
             ViewBag.id_c4 = Convert.ToString(id_c4);
             ViewBag.ten_c4 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.ten).First().ToString();
             ViewBag.id_c1 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.id_c1).Take(1).First().ToString();
             int? id_c1 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.id_c1).Take(1).First();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
-            c4 c4 = db.c4.Find(id_c4);
-            if (c4 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c4);
         }
 
@@ -460,6 +460,11 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c2 c2 = db.c2.Find(id_c2);
+            if (c2 == null)
+            {
+                return HttpNotFound();
+            }
 
             ViewBag.id_c2 = Convert.ToString(id_c2);
             ViewBag.ten_c2 = db.c2.Where(i => i.id_c2 == id_c2).Select(s => s.ten).First().ToString();
@@ -468,11 +473,6 @@ namespace TalleRex.Controllers
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
 
 
-            c2 c2 = db.c2.Find(id_c2);
-            if (c2 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c2);
         }
 
@@ -635,6 +635,11 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c4 c4 = db.c4.Find(id_c4);
+            if (c4 == null)
+            {
+                return HttpNotFound();
+            }
 
             ViewBag.id_c4 = Convert.ToString(id_c4);
             ViewBag.ten_c4 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.ten).First().ToString();
@@ -645,11 +650,6 @@ namespace TalleRex.Controllers
             int? id_c1 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.id_c1).Take(1).First();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
 
-            c4 c4 = db.c4.Find(id_c4);
-            if (c4 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c4);
         }
 
@@ -820,6 +820,11 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c3 c3 = db.c3.Find(id_c3);
+            if (c3 == null)
+            {
+                return HttpNotFound();
+            }
 
             ViewBag.id_c3 = Convert.ToString(id_c3);
             ViewBag.ten_c3 = db.c3.Where(i => i.id_c3 == id_c3).Select(s => s.ten).First().ToString();
@@ -830,11 +835,6 @@ namespace TalleRex.Controllers
             int? id_c1 = db.c3.Where(i => i.id_c3 == id_c3).Select(s => s.id_c1).Take(1).First();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
 
-            c3 c3 = db.c3.Find(id_c3);
-            if (c3 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c3);
         }
 
@@ -1005,6 +1005,11 @@ namespace TalleRex.Controllers
             {
                 return new HttpStatusCodeResult(HttpStatusCode.BadRequest);
             }
+            c4 c4 = db.c4.Find(id_c4);
+            if (c4 == null)
+            {
+                return HttpNotFound();
+            }
 
             ViewBag.id_c4 = Convert.ToString(id_c4);
             ViewBag.ten_c4 = db.c4.Where(i => i.id_c4 == id_c4).Select(s => s.ten).First().ToString();
@@ -1018,11 +1023,6 @@ namespace TalleRex.Controllers
             ViewBag.id_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.id_c1).First().ToString();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
 
-            c4 c4 = db.c4.Find(id_c4);
-            if (c4 == null)
-            {
-                return HttpNotFound();
-            }
             return View(c4);
         }
 
