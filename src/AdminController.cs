@@ -162,6 +162,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C1_XoaDanhMuc(int? id_c1)
         {
             if (id_c1 == null)
@@ -207,20 +209,20 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -305,11 +307,11 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
@@ -318,11 +320,11 @@ namespace TalleRex.Controllers
                 {
                     c4.image_nho = Request.Form["h_image_nho"];
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -383,6 +385,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C1_QLSP_Xoa(int? id_c4)
         {
             if (id_c4 == null)
@@ -508,6 +512,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C2_XoaDanhMuc(int? id_c2)
         {
             if (id_c2 == null)
@@ -558,20 +564,20 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -660,11 +666,11 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
@@ -673,11 +679,11 @@ namespace TalleRex.Controllers
                 {
                     c4.image_nho = Request.Form["h_image_nho"];
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -738,6 +744,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C2_QLSP_Xoa(int? id_c4)
         {
             if (id_c4 == null)
@@ -872,6 +880,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C3_XoaDanhMuc(int? id_c3)
         {
             if (id_c3 == null)
@@ -928,20 +938,20 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -1033,11 +1043,11 @@ namespace TalleRex.Controllers
         {
             if (ModelState.IsValid)
             {
-                if (image_nho != null && image_nho.ContentLength > 0)
+                if (image_nho != null && image_nho.ContentLength > 0 && Utils_t.LaFileAnh(image_nho.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_nho.FileName.Remove(0, image_nho.FileName.LastIndexOf("."));
                     image_nho.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_nho = ten_file;
 
@@ -1046,11 +1056,11 @@ namespace TalleRex.Controllers
                 {
                     c4.image_nho = Request.Form["h_image_nho"];
                 }
-                if (image_lon != null && image_lon.ContentLength > 0)
+                if (image_lon != null && image_lon.ContentLength > 0 && Utils_t.LaFileAnh(image_lon.FileName))
                 {
 
                     string ten_tu_khoa = Utils_t.ConvertToUnSign(Request.Form["ten"]);
-                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 2) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
+                    string ten_file = ten_tu_khoa + "-" + Guid.NewGuid().ToString().Substring(0, 8) + image_lon.FileName.Remove(0, image_lon.FileName.LastIndexOf("."));
                     image_lon.SaveAs(Server.MapPath("~/image/") + ten_file);
                     c4.image_lon = ten_file;
 
@@ -1111,6 +1121,8 @@ namespace TalleRex.Controllers
         }
 
 
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult C3_QLSP_Xoa(int? id_c4)
         {
             if (id_c4 == null)
@@ -1129,5 +1141,14 @@ namespace TalleRex.Controllers
             return RedirectToAction("C3_QLSP/" + id_c3);
         }
         #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

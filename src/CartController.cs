@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using TalleRex.Models;
@@ -25,16 +26,20 @@ namespace TalleRex.Controllers
                 {
                     ViewBag.cartid = Convert.ToInt32(Request.Form["cartid"]).ToString();
                     ViewBag.tenkhachhang = Convert.ToString(Request.Form["ten_khach_hang"]).ToString();
-                    int cartid = Convert.ToInt32(Request.Form["cartid"]);
+                    // The order is saved whole or not at all: committed after its last line, and rolled back
+                    // when the request ends before that. Its id and amounts come from the database.
+                    using var giaoDich = db.Database.BeginTransaction();
+                    int cartid = (db.khachhang.Max(k => k.id_donhang) ?? 0) + 1;
                     string ten_khach_hang =Convert.ToString(Request.Form["ten_khach_hang"]);
                     string dien_thoai = Convert.ToString(Request.Form["dien_thoai"]);
                     string dia_chi = Convert.ToString(Request.Form["dia_chi"]);
                     string email = Convert.ToString(Request.Form["email"]);
                     string yeu_cau = Convert.ToString(Request.Form["yeu_cau"]);
-                    double subtotal = Convert.ToDouble(Request.Form["subtotal"]);
+                    double subtotal = 0;
                     string hinh_thuc_thanh_toan = Convert.ToString(Request.Form["hinh_thuc_thanh_toan"]);
                     string hinh_thuc_van_chuyen = Convert.ToString(Request.Form["hinh_thuc_van_chuyen"]);
-                    string ngaygiodathang = Convert.ToString(System.DateTime.Now.Second)+":"+ Convert.ToString(System.DateTime.Now.Minute) +":"+ Convert.ToString(System.DateTime.Now.Hour) +" Ngày "+ Convert.ToString(System.DateTime.Now.Day) +"/"+ Convert.ToString(System.DateTime.Now.Month) +"/"+ Convert.ToString(System.DateTime.Now.Year);
+                    System.DateTime bayGio = System.DateTime.Now;
+                    string ngaygiodathang = Convert.ToString(bayGio.Hour)+":"+ Convert.ToString(bayGio.Minute) +":"+ Convert.ToString(bayGio.Second) +" Ngày "+ Convert.ToString(bayGio.Day) +"/"+ Convert.ToString(bayGio.Month) +"/"+ Convert.ToString(bayGio.Year);
                 
                     khachhang themKachHang = new khachhang
                     {
@@ -55,22 +60,25 @@ namespace TalleRex.Controllers
                     db.SaveChanges();
                     for (int i=1;i<=itemCount;i++)
                     {
+                        c4 sanpham = db.c4.Find(Convert.ToInt32(Request.Form["item_id_"+i]));
                         donhang themDonHang = new donhang
                         {
                            
-                            id_donhang = Convert.ToInt32(Request.Form["cartid"]),
+                            id_donhang = cartid,
                             ten = Convert.ToString(Request.Form["item_name_"+i]),
                             images = Convert.ToString(Request.Form["item_image_"+i]),
                             soluong =Convert.ToInt32(Request.Form["item_quantity_"+i]),
                             size = Convert.ToString(Request.Form["item_size_"+i]),
-                            gia = Convert.ToInt32(Request.Form["item_price_"+i]),
-                            tonggia =Convert.ToInt32(Request.Form["item_total_"+i])
+                            gia = Convert.ToInt32(sanpham.gia),
+                            tonggia = Convert.ToInt32(sanpham.gia) * Convert.ToInt32(Request.Form["item_quantity_"+i])
 
                         };
+                        themKachHang.tonggiatridonhang += themDonHang.tonggia;
                         db.donhang.Add(themDonHang);
                         db.SaveChanges();
 
                     }
+                    giaoDich.Commit();
                     Response.Redirect("/success.html");
                 }
                 else
@@ -83,7 +91,14 @@ namespace TalleRex.Controllers
          
 
         }
-        
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
+        }
     }
 }

@@ -9,8 +9,8 @@ namespace TalleRex.Controllers
     public class HomeController : Controller
     {
         /// <summary>
-        /// One context per controller instance; every action reads through it and it is never
-        /// disposed here.
+        /// One context per controller instance; every action reads through it, and it is disposed
+        /// with the controller.
         /// </summary>
         SHEntities db = new SHEntities();
         public ActionResult MasterPage()
@@ -187,6 +187,14 @@ namespace TalleRex.Controllers
             List<c3> q     = db.c3.Select(s => s).Where(i => i.id_c2 == id_c2 && i.anhien == true).OrderBy(i => i.thutu).ToList();
             var list = q;
             return View(list);
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -38,9 +38,8 @@ namespace TalleRex.Controllers
             if (dm_id == "0")
             {
                 // Spaces become hyphens for the route value, and Search_All turns them back; a
-                // keyword that already holds a hyphen gets split in two there. A null search
-                // throws here.
-                return RedirectToAction("Search_All", new { search = search.Replace(" ", "-") });
+                // keyword that already holds a hyphen gets split in two there.
+                return RedirectToAction("Search_All", new { search = (search ?? "").Replace(" ", "-") });
             }
             else
             {
@@ -54,19 +53,19 @@ namespace TalleRex.Controllers
                     // makes Convert.ToInt32 throw.
                     int id_c1 = Convert.ToInt32(dm_id.Remove(0, 3));
                     ViewBag.ten = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
-                    return RedirectToAction("Search_C1", new { search = search.Replace(" ", "-"), id_c1 = id_c1, ten = ViewBag.ten.Replace(" ", "-") });
+                    return RedirectToAction("Search_C1", new { search = (search ?? "").Replace(" ", "-"), id_c1 = id_c1, ten = ViewBag.ten.Replace(" ", "-") });
                 }
                 else
                 {
                     int id_c2 = Convert.ToInt32(dm_id.Remove(0, 3));
                     ViewBag.ten = db.c2.Where(i => i.id_c2 == id_c2).Select(s => s.ten).First().ToString();
-                    return RedirectToAction("Search_C2", new { search = search.Replace(" ", "-"), id_c2 = id_c2, ten = ViewBag.ten.Replace(" ", "-") });
+                    return RedirectToAction("Search_C2", new { search = (search ?? "").Replace(" ", "-"), id_c2 = id_c2, ten = ViewBag.ten.Replace(" ", "-") });
                 }
             }
         }
         public ActionResult Search_All(string search, int? page)
         {
-            string replaceSearch = search.Replace("-", " ");
+            string replaceSearch = (search ?? "").Replace("-", " ");
             // A listing matches if its name contains at least one keyword, so "red car" also finds
             // every name with only "car". If nothing is left after the split, Any is false and the
             // result is empty.
@@ -80,7 +79,7 @@ namespace TalleRex.Controllers
         }
         public ActionResult Search_C1(string search, int id_c1, int? page)
         {
-            string replaceSearch = search.Replace("-", " ");
+            string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
             var ds_dia_chi = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
@@ -90,7 +89,7 @@ namespace TalleRex.Controllers
         }
         public ActionResult Search_C2(string search, int id_c2, int? page)
         {
-            string replaceSearch = search.Replace("-", " ");
+            string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
             var ds_dia_chi = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
@@ -126,6 +125,15 @@ namespace TalleRex.Controllers
         {
             var chinhsach = db.dichvu.Select(s => s).Where(i => i.id == id).ToList();
             return View(chinhsach);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                db.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

@@ -1,4 +1,6 @@
 using System.Globalization;
+using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -21,6 +23,15 @@ namespace TalleRex
                 }
             }
             return Regex.Replace(sb.ToString().ToLowerInvariant(), "[^a-z0-9._]+", "-").Trim('-');
+        }
+
+        /// <summary>
+        /// Whether a file name ends in an image type. Uploads are kept in image/, which the site serves, so a page or
+        /// script saved there could run; a name without an extension is no image either.
+        /// </summary>
+        public static bool LaFileAnh(string tenFile)
+        {
+            return new[] { ".jpg", ".jpeg", ".png", ".gif", ".webp", ".bmp" }.Contains(Path.GetExtension(tenFile).ToLowerInvariant());
         }
     }
 }

@@ -40,9 +40,15 @@ namespace TalleRex.Tests
             }
             for (int level = 3; level >= 1; level--)
             {
-                var response = site.Http.GetAsync("/Admin/C" + level + "_XoaDanhMuc?id_c" + level + "=" + ids[level - 1]).Result;
-                Assert.True(response.IsSuccessStatusCode);
-                Assert.Equal(0L, site.Sql("SELECT count(*) FROM c" + level + " WHERE id_c" + level + " = $0", ids[level - 1]));
+                string list = level == 1 ? "/Admin/C1" : "/Admin/C" + level + "/" + ids[level - 2];
+                string xoa = "/Admin/C" + level + "_XoaDanhMuc?id_c" + level + "=" + ids[level - 1];
+                string count = "SELECT count(*) FROM c" + level + " WHERE id_c" + level + " = $0";
+                // Only the list's form deletes; opening the address deletes nothing.
+                Assert.Contains("<button formaction=\"" + xoa + "\"", site.Page(list));
+                site.Http.GetAsync(xoa).Wait();
+                Assert.Equal(1L, site.Sql(count, ids[level - 1]));
+                Assert.True(site.Submit(list, new(), action: xoa).IsSuccessStatusCode);
+                Assert.Equal(0L, site.Sql(count, ids[level - 1]));
             }
         }
 
@@ -52,7 +58,8 @@ namespace TalleRex.Tests
             foreach (var (url, status) in new[] { ("/Admin/C1_SuaDanhMuc", 400), ("/Admin/C1_SuaDanhMuc?id_c1=99999", 404),
                 ("/Admin/C2_XoaDanhMuc", 400), ("/Admin/C2_XoaDanhMuc?id_c2=99999", 404) })
             {
-                Assert.Equal(status, (int)site.Http.GetAsync(url).Result.StatusCode);
+                var response = url.Contains("Xoa") ? site.Submit("/Admin/C1_ThemDanhMuc", new(), action: url) : site.Http.GetAsync(url).Result;
+                Assert.Equal(status, (int)response.StatusCode);
             }
         }
 
@@ -66,29 +73,30 @@ namespace TalleRex.Tests
             }, "anh.png");
             Assert.Equal("/Admin/C1_QLSP/" + c1, response.RequestMessage.RequestUri.AbsolutePath);
             string image = (string)site.Sql("SELECT image_nho FROM c4 WHERE masp = $0", "DB01");
-            Assert.Matches("^ao-da-bong-\\w\\w\\.png$", image);
+            Assert.Matches("^ao-da-bong-\\w{8}\\.png$", image);
             Assert.True(File.Exists(Path.Combine(site.Root, "image", image)));
             Assert.Matches("<img src=\"/image/" + image + "\"[^\n]*\\s*<td>Áo Đá Bóng</td><td>DB01</td><td>250000</td>", Site.Text(response));
             int id = Convert.ToInt32(site.Sql("SELECT id_c4 FROM c4 WHERE masp = $0", "DB01"));
             site.Submit("/Admin/C1_QLSP_Sua?id_c4=" + id, new() { ["ten"] = "Áo Đá Bóng Mới" });
             Assert.Equal("Áo Đá Bóng Mới|250000.0|2|1|ao-da-bong.html|" + image,
                 site.Sql("SELECT ten || '|' || gia || '|' || hienthmucsanpham || '|' || anhien || '|' || Link || '|' || image_nho FROM c4 WHERE id_c4 = $0", id));
-            response = site.Http.GetAsync("/Admin/C1_QLSP_Xoa?id_c4=" + id).Result;
+            response = site.Submit("/Admin/C1_QLSP/" + c1, new(), action: "/Admin/C1_QLSP_Xoa?id_c4=" + id);
             Assert.Equal("/Admin/C1_QLSP/" + c1, response.RequestMessage.RequestUri.AbsolutePath);
             Assert.DoesNotContain("Áo Đá Bóng", Site.Text(response));
         }
 
         [Fact]
-        public void ProductsAddedAtLevelsTwoAndThreeAppearOnTheirLists()
+        public void ProductsAddedAtLevelsTwoAndThreeAppearOnTheirListsKeepingNoFileThatIsNoImage()
         {
             int c1 = site.Insert("c1", new { ten = "Giày dép" });
             int c2 = site.Insert("c2", new { id_c1 = c1, ten = "Giày" });
             int c3 = site.Insert("c3", new { id_c1 = c1, id_c2 = c2, ten = "Giày chạy" });
             foreach (var (level, id, ten) in new[] { (2, c2, "Giày da"), (3, c3, "Giày chạy bộ") })
             {
-                var response = site.Submit("/Admin/C" + level + "_QLSP_Them?id_c" + level + "=" + id, new() { ["ten"] = ten, ["Link"] = ten });
+                var response = site.Submit("/Admin/C" + level + "_QLSP_Them?id_c" + level + "=" + id, new() { ["ten"] = ten, ["Link"] = ten }, "anh");
                 Assert.Equal("/Admin/C" + level + "_QLSP/" + id, response.RequestMessage.RequestUri.AbsolutePath);
                 Assert.Contains("<td>" + ten + "</td>", Site.Text(response));
+                Assert.Equal(DBNull.Value, site.Sql("SELECT image_nho FROM c4 WHERE ten = $0", ten));
             }
         }
     }

@@ -92,9 +92,9 @@ namespace TalleRex.Tests
 
         /// <summary>
         /// GETs the form at url and posts it back as a browser would (its fields and anti-forgery token, with the
-        /// cookie), with the given fields changed; returns the response that the redirects end on.
+        /// cookie), with the given fields changed, to url or to another action; returns the response that the redirects end on.
         /// </summary>
-        public HttpResponseMessage Submit(string url, Dictionary<string, string> changes, string file = null)
+        public HttpResponseMessage Submit(string url, Dictionary<string, string> changes, string file = null, string action = null)
         {
             var page = Http.GetAsync(url).Result;
             string html = page.Content.ReadAsStringAsync().Result;
@@ -126,7 +126,7 @@ namespace TalleRex.Tests
             {
                 form.Add(new ByteArrayContent(new byte[] { 137, 80, 78, 71 }), "image_nho", file);
             }
-            return Http.PostAsync(url, form).Result;
+            return Http.PostAsync(action ?? url, form).Result;
         }
 
         public void Dispose()

@@ -84,6 +84,11 @@ namespace TalleRex.Tests
                 Assert.Equal("/Other/" + action, response.RequestMessage.RequestUri.AbsolutePath);
                 string page = Site.Text(response);
                 Assert.Equal(found, new[] { "Váy xòe kẻ", "Quần kẻ", "Áo kẻ" }.Count(ten => page.Contains("<b>" + ten + "</b>")));
+                // An empty search box finds nothing, on the same page.
+                response = site.Http.GetAsync("/Other/Search?search=&dm_id=" + dm_id).Result;
+                Assert.True(response.IsSuccessStatusCode);
+                Assert.Equal("/Other/" + action, response.RequestMessage.RequestUri.AbsolutePath);
+                Assert.DoesNotContain("kẻ</b>", Site.Text(response));
             }
         }
 
