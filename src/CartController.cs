@@ -30,18 +30,18 @@ namespace TalleRex.Controllers
                     // when the request ends before that. Its id and amounts come from the database.
                     using var giaoDich = db.Database.BeginTransaction();
                     int cartid = (db.khachhang.Max(k => k.id_donhang) ?? 0) + 1;
-                    string ten_khach_hang =Convert.ToString(Request.Form["ten_khach_hang"]);
-                    string dien_thoai = Convert.ToString(Request.Form["dien_thoai"]);
-                    string dia_chi = Convert.ToString(Request.Form["dia_chi"]);
-                    string email = Convert.ToString(Request.Form["email"]);
-                    string yeu_cau = Convert.ToString(Request.Form["yeu_cau"]);
+                    string ten_khach_hang =Request.Form["ten_khach_hang"];
+                    string dien_thoai = Request.Form["dien_thoai"];
+                    string dia_chi = Request.Form["dia_chi"];
+                    string email = Request.Form["email"];
+                    string yeu_cau = Request.Form["yeu_cau"];
                     double subtotal = 0;
-                    string hinh_thuc_thanh_toan = Convert.ToString(Request.Form["hinh_thuc_thanh_toan"]);
-                    string hinh_thuc_van_chuyen = Convert.ToString(Request.Form["hinh_thuc_van_chuyen"]);
-                    System.DateTime bayGio = System.DateTime.Now;
+                    string hinh_thuc_thanh_toan = Request.Form["hinh_thuc_thanh_toan"];
+                    string hinh_thuc_van_chuyen = Request.Form["hinh_thuc_van_chuyen"];
+                    DateTime bayGio = DateTime.Now;
                     string ngaygiodathang = Convert.ToString(bayGio.Hour)+":"+ Convert.ToString(bayGio.Minute) +":"+ Convert.ToString(bayGio.Second) +" Ngày "+ Convert.ToString(bayGio.Day) +"/"+ Convert.ToString(bayGio.Month) +"/"+ Convert.ToString(bayGio.Year);
                 
-                    khachhang themKachHang = new khachhang
+                    khachhang themKhachHang = new khachhang
                     {
                   
                         id_donhang = cartid,
@@ -56,7 +56,7 @@ namespace TalleRex.Controllers
                         thoi_gian_dat_hang_giao_hang = ngaygiodathang,
                         tinh_trang_don_hang = "Tình trạng : chưa thanh toán"
                     };
-                    db.khachhang.Add(themKachHang);
+                    db.khachhang.Add(themKhachHang);
                     db.SaveChanges();
                     for (int i=1;i<=itemCount;i++)
                     {
@@ -65,15 +65,15 @@ namespace TalleRex.Controllers
                         {
                            
                             id_donhang = cartid,
-                            ten = Convert.ToString(Request.Form["item_name_"+i]),
-                            images = Convert.ToString(Request.Form["item_image_"+i]),
+                            ten = Request.Form["item_name_"+i],
+                            images = Request.Form["item_image_"+i],
                             soluong =Convert.ToInt32(Request.Form["item_quantity_"+i]),
-                            size = Convert.ToString(Request.Form["item_size_"+i]),
+                            size = Request.Form["item_size_"+i],
                             gia = Convert.ToInt32(sanpham.gia),
                             tonggia = Convert.ToInt32(sanpham.gia) * Convert.ToInt32(Request.Form["item_quantity_"+i])
 
                         };
-                        themKachHang.tonggiatridonhang += themDonHang.tonggia;
+                        themKhachHang.tonggiatridonhang += themDonHang.tonggia;
                         db.donhang.Add(themDonHang);
                         db.SaveChanges();
 
