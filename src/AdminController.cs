@@ -186,7 +186,7 @@ namespace TalleRex.Controllers
             ViewBag.id_c1 = Convert.ToString(id_c1);
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
 
-            ViewBag.diem_sp = db.c4.Where(i => i.id_c1 == id_c1).Select(s => s.id_c4).Count();
+            ViewBag.dem_sp = db.c4.Where(i => i.id_c1 == id_c1).Select(s => s.id_c4).Count();
             List<c4> lstProduct = db.c4.Select(s => s).Where(i => i.id_c1 == id_c1).OrderBy(i => i.thutu).ToList();
 
             int pageNumber = page ?? 1;
@@ -537,7 +537,7 @@ namespace TalleRex.Controllers
             int? id_c1 = db.c2.Where(i => i.id_c2 == id_c2).Select(s => s.id_c1).Take(1).First();
             ViewBag.id_c1 = db.c2.Where(i => i.id_c2 == id_c2).Select(s => s.id_c1).Take(1).First().ToString();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
-            ViewBag.diem_sp = db.c4.Where(i => i.id_c2 == id_c2).Select(s => s.id_c4).Count();
+            ViewBag.dem_sp = db.c4.Where(i => i.id_c2 == id_c2).Select(s => s.id_c4).Count();
 
             List<c4> lstProduct = db.c4.Select(s => s).Where(i => i.id_c2 == id_c2).OrderBy(i => i.thutu).ToList();
 
@@ -908,7 +908,7 @@ namespace TalleRex.Controllers
             int? id_c1 = db.c3.Where(i => i.id_c3 == id_c3).Select(s => s.id_c1).Take(1).First();
             ViewBag.id_c1 = db.c3.Where(i => i.id_c3 == id_c3).Select(s => s.id_c1).Take(1).First().ToString();
             ViewBag.ten_c1 = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
-            ViewBag.diem_sp = db.c4.Where(i => i.id_c3 == id_c3).Select(s => s.id_c4).Count();
+            ViewBag.dem_sp = db.c4.Where(i => i.id_c3 == id_c3).Select(s => s.id_c4).Count();
 
             List<c4> lstProduct = db.c4.Select(s => s).Where(i => i.id_c3 == id_c3).OrderBy(i => i.thutu).ToList();
 

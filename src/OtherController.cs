@@ -70,37 +70,37 @@ namespace TalleRex.Controllers
             // every name with only "car". If nothing is left after the split, Any is false and the
             // result is empty.
             string[] keywords_tachchuoi = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_dia_chi = (from data in db.c4
+            var ds_san_pham = (from data in db.c4
                               where keywords_tachchuoi.Any(x => data.ten.Contains(x))
                               select data).ToList();
             // All matches are loaded before paging, so each request reads the full result set; a
             // missing page number defaults to the first page of 36.
-            return View(ds_dia_chi.ToPagedList(page ?? 1, 36));
+            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult Search_C1(string search, int id_c1, int? page)
         {
             string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_dia_chi = (from data in db.c4
+            var ds_san_pham = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
                               where data.id_c1 == id_c1
                               select data).ToList();
-            return View(ds_dia_chi.ToPagedList(page ?? 1, 36));
+            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult Search_C2(string search, int id_c2, int? page)
         {
             string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_dia_chi = (from data in db.c4
+            var ds_san_pham = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
                               where data.id_c2 == id_c2
                               select data).ToList();
-            return View(ds_dia_chi.ToPagedList(page ?? 1, 36));
+            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult TinTuc(int? page)
         {
             ViewBag.title_home = db.linh_tinh.Where(i => i.id == 27).Select(s => s.title).First().ToString();
-            ViewBag.diem_sp = db.tinmoi.Select(s => s.id).Count();
+            ViewBag.dem_sp = db.tinmoi.Select(s => s.id).Count();
             // Newest news comes first, assuming ids grow over time.
             var tintuc = db.tinmoi.Select(s => s).OrderByDescending(i=>i.id).ToList();
             return View(tintuc.ToPagedList(page ?? 1, 36));
