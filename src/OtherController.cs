@@ -35,11 +35,13 @@ namespace TalleRex.Controllers
         [HttpGet]
         public ActionResult Search(string search, string dm_id)
         {
+            // An empty search box arrives as null.
+            search = search ?? "";
             if (dm_id == "0")
             {
                 // Spaces become hyphens for the route value, and Search_All turns them back; a
                 // keyword that already holds a hyphen gets split in two there.
-                return RedirectToAction("Search_All", new { search = (search ?? "").Replace(" ", "-") });
+                return RedirectToAction("Search_All", new { search = search.Replace(" ", "-") });
             }
             else
             {
@@ -53,13 +55,13 @@ namespace TalleRex.Controllers
                     // makes Convert.ToInt32 throw.
                     int id_c1 = Convert.ToInt32(dm_id.Remove(0, 3));
                     ViewBag.ten = db.c1.Where(i => i.id_c1 == id_c1).Select(s => s.ten).First().ToString();
-                    return RedirectToAction("Search_C1", new { search = (search ?? "").Replace(" ", "-"), id_c1 = id_c1, ten = ViewBag.ten.Replace(" ", "-") });
+                    return RedirectToAction("Search_C1", new { search = search.Replace(" ", "-"), id_c1 = id_c1, ten = ViewBag.ten.Replace(" ", "-") });
                 }
                 else
                 {
                     int id_c2 = Convert.ToInt32(dm_id.Remove(0, 3));
                     ViewBag.ten = db.c2.Where(i => i.id_c2 == id_c2).Select(s => s.ten).First().ToString();
-                    return RedirectToAction("Search_C2", new { search = (search ?? "").Replace(" ", "-"), id_c2 = id_c2, ten = ViewBag.ten.Replace(" ", "-") });
+                    return RedirectToAction("Search_C2", new { search = search.Replace(" ", "-"), id_c2 = id_c2, ten = ViewBag.ten.Replace(" ", "-") });
                 }
             }
         }
