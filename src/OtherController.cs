@@ -72,32 +72,32 @@ namespace TalleRex.Controllers
             // every name with only "car". If nothing is left after the split, Any is false and the
             // result is empty.
             string[] keywords_tachchuoi = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_san_pham = (from data in db.c4
+            var ds_sanpham = (from data in db.c4
                               where keywords_tachchuoi.Any(x => data.ten.Contains(x))
                               select data).ToList();
             // All matches are loaded before paging, so each request reads the full result set; a
             // missing page number defaults to the first page of 36.
-            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
+            return View(ds_sanpham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult Search_C1(string search, int id_c1, int? page)
         {
             string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_san_pham = (from data in db.c4
+            var ds_sanpham = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
                               where data.id_c1 == id_c1
                               select data).ToList();
-            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
+            return View(ds_sanpham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult Search_C2(string search, int id_c2, int? page)
         {
             string replaceSearch = (search ?? "").Replace("-", " ");
             string[] keywords = replaceSearch.Split(new[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            var ds_san_pham = (from data in db.c4
+            var ds_sanpham = (from data in db.c4
                               where keywords.Any(x => data.ten.Contains(x))
                               where data.id_c2 == id_c2
                               select data).ToList();
-            return View(ds_san_pham.ToPagedList(page ?? 1, 36));
+            return View(ds_sanpham.ToPagedList(page ?? 1, 36));
         }
         public ActionResult TinTuc(int? page)
         {
